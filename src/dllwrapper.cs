@@ -54,11 +54,11 @@ namespace GpuBasedCustomEffect
             int FileNameLength;
             if (fullExeFilename != null)
             {
-                // The last "pv" anywhere in the path is swapped, case-insensitively. A match at
-                // index 0 is skipped because the test is "> 0". Example: "C:\app\pvstor32.exe"
+                // The last "pv" anywhere in the path is swapped, case-insensitively, also at index
+                // 0 when the exe is started by its bare name. Example: "C:\app\pvstor32.exe"
                 // becomes "C:\app\pwstor32.dll".
                 FileNameLength = fullExeFilename.ToLower().LastIndexOf("pv");
-                if (FileNameLength > 0)
+                if (FileNameLength >= 0)
                 {
                     fullExeFilename = fullExeFilename.Remove(FileNameLength, 2);
                     fullExeFilename = fullExeFilename.Insert(FileNameLength, "pw");                    
