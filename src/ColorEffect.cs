@@ -76,12 +76,12 @@ namespace GpuBasedCustomEffect
 
 
         /// <summary>
-        /// The getter casts a boxed float to int and throws InvalidCastException. The property
-        /// stores the converted multiplier, not the integer that was set.
+        /// The property stores the converted multiplier, not the integer that was set, and the
+        /// getter returns that multiplier truncated to int.
         /// </summary>
         public int ColorBalanceR
         {
-            get { return (int)GetValue(ColorBalanceRProperty); }
+            get { return (int)(float)GetValue(ColorBalanceRProperty); }
             set
             {
                 float temp = 0.0f;
@@ -139,7 +139,7 @@ namespace GpuBasedCustomEffect
 
         public int Density
         {
-            get { return (int)GetValue(DensityProperty); }
+            get { return (int)(float)GetValue(DensityProperty); }
             set
             {
                 float temp = 0.0f;
@@ -172,7 +172,7 @@ namespace GpuBasedCustomEffect
         /// </summary>
         public int ContrastValue
         {
-            get { return (int)GetValue(ContrastProperty); }
+            get { return (int)(float)GetValue(ContrastProperty); }
             set
             {
                 float temp = 0.0f;
@@ -191,7 +191,7 @@ namespace GpuBasedCustomEffect
 
         public int Brightness
         {
-            get { return (int)GetValue(BrightnessProperty); }
+            get { return (int)(float)GetValue(BrightnessProperty); }
             set 
             {
                 // Levels 0 to 3 map to 1.0, 1.4, 1.8 and 2.2. Any other value falls back to 1.8,

@@ -67,7 +67,7 @@ namespace GpuBasedCustomEffect
 
         public int ColorBalanceR
         {
-            get { return (int)GetValue(ColorBalanceRProperty); }
+            get { return (int)(float)GetValue(ColorBalanceRProperty); }
             set
             {
                 float temp = 0.0f;
@@ -113,7 +113,7 @@ namespace GpuBasedCustomEffect
 
         public int ContrastValue
         {
-            get { return (int)GetValue(ContrastProperty); }
+            get { return (int)(float)GetValue(ContrastProperty); }
             set
             {
                 float temp = 0.0f;
@@ -128,7 +128,7 @@ namespace GpuBasedCustomEffect
 
         public int Brightness
         {
-            get { return (int)GetValue(BrightnessProperty); }
+            get { return (int)(float)GetValue(BrightnessProperty); }
             set 
             {
                 // The raw integer goes to the shader with no level mapping, unlike ColorEffect.
@@ -142,7 +142,7 @@ namespace GpuBasedCustomEffect
 
         public int Density
         {
-            get { return (int)GetValue(DensityProperty); }
+            get { return (int)(float)GetValue(DensityProperty); }
             set
             {
                 float temp = 0.0f;

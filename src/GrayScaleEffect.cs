@@ -62,10 +62,10 @@ namespace GpuBasedCustomEffect
   
         public int MonoToneValue
         {
-            get { return (int)GetValue( MonoToneProperty); }
+            get { return (int)(float)GetValue(MonoToneProperty); }
             set 
             {
-                // Example: 250 gives 1.0. The getter casts the boxed float to int and throws.
+                // Example: 250 gives 1.0, which the getter returns truncated to int.
                 SetValue( MonoToneProperty, (float)((double)value  * 0.004)); 
             }
         }
@@ -76,7 +76,7 @@ namespace GpuBasedCustomEffect
 
         public int Density
         {
-            get { return (int)GetValue(DensityProperty); }
+            get { return (int)(float)GetValue(DensityProperty); }
             set
             {
                 float temp = 0.0f;
@@ -104,7 +104,7 @@ namespace GpuBasedCustomEffect
 
         public int ContrastValue
         {
-            get { return (int)GetValue(ContrastProperty); }
+            get { return (int)(float)GetValue(ContrastProperty); }
             set
             {
                 float temp = 0.0f;
@@ -123,7 +123,7 @@ namespace GpuBasedCustomEffect
 
         public int Brightness
         {
-            get { return (int)GetValue(BrightnessProperty); }
+            get { return (int)(float)GetValue(BrightnessProperty); }
             set 
             {
                 // Unlisted levels give 1.8, the same as level 2.

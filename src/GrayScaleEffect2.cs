@@ -64,7 +64,7 @@ namespace GpuBasedCustomEffect
 
         public int MonoToneValue
         {
-            get { return (int)GetValue(MonoToneProperty); }
+            get { return (int)(float)GetValue(MonoToneProperty); }
             set
             {
                 SetValue(MonoToneProperty, (float)((double)value * 0.004));
@@ -77,7 +77,7 @@ namespace GpuBasedCustomEffect
 
         public int Density
         {
-            get { return (int)GetValue(DensityProperty); }
+            get { return (int)(float)GetValue(DensityProperty); }
             set
             {
                 float temp = 0.0f;
@@ -93,7 +93,7 @@ namespace GpuBasedCustomEffect
 
         public int ContrastValue
         {
-            get { return (int)GetValue(ContrastProperty); }
+            get { return (int)(float)GetValue(ContrastProperty); }
             set
             {
                 float temp = 0.0f;
@@ -109,7 +109,7 @@ namespace GpuBasedCustomEffect
 
         public int Brightness
         {
-            get { return (int)GetValue(BrightnessProperty); }
+            get { return (int)(float)GetValue(BrightnessProperty); }
             set 
             {
                 // The raw level is sent without mapping.
