@@ -17,6 +17,7 @@ namespace GpuBasedCustomEffect
 
             this.PixelShader = _pixelShader;
 
+            this.UpdateShaderValue(DensityProperty);
             this.UpdateShaderValue(ContrastProperty);
             this.UpdateShaderValue(BrightnessProperty);
             this.UpdateShaderValue(ColorBalanceRProperty);
