@@ -72,14 +72,20 @@ namespace GpuBasedCustomEffect
 
             // Allocate some unmanaged intralized memory
             IntPtr unmanagedPointer = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(double)) * ret.Length);
-            // Call the function
-            dllWrapper.wrapper_mcafunc6(x, y, unmanagedPointer);
+            try
+            {
+                // Call the function
+                dllWrapper.wrapper_mcafunc6(x, y, unmanagedPointer);
 
-            // Copy the data out of the unmanaged pointer into our managed output array
-            Marshal.Copy(unmanagedPointer, ret, 0, ret.Length);
-            // Freed only after the copy, because the buffer must stay valid until its three
-            // doubles (3 × 8 = 24 bytes) are read into ret.
-            Marshal.FreeCoTaskMem(unmanagedPointer);
+                // Copy the data out of the unmanaged pointer into our managed output array
+                Marshal.Copy(unmanagedPointer, ret, 0, ret.Length);
+            }
+            finally
+            {
+                // Freed only after the copy, because the buffer must stay valid until its three
+                // doubles (3 × 8 = 24 bytes) are read into ret; also freed when the call throws.
+                Marshal.FreeCoTaskMem(unmanagedPointer);
+            }
             // Each value is cast to float because the properties are registered as float, and
             // SetValue rejects a boxed double. They land in shader constant registers 0, 1 and 2.
             SetValue(ColorBalanceRProperty, (float)ret[0]);
