@@ -181,7 +181,7 @@ namespace GpuBasedCustomEffect
                 else
                     temp = (float)(1.0 / (1.0 - 0.02 * value));
 
-                SetValue(ContrastProperty, (float)temp); 
+                SetValue(ContrastProperty, temp); 
             }
         }
 
@@ -207,7 +207,7 @@ namespace GpuBasedCustomEffect
                     Gray = 2.2f;
 
 
-                SetValue(BrightnessProperty, (float)Gray); 
+                SetValue(BrightnessProperty, Gray); 
             }
         }
 

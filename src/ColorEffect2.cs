@@ -71,9 +71,7 @@ namespace GpuBasedCustomEffect
             get { return (int)(float)GetValue(ColorBalanceRProperty); }
             set
             {
-                float temp = 0.0f;
-                temp = dllWrapper.wrapper_mcafunc3(value);
-                SetValue(ColorBalanceRProperty, temp); 
+                SetValue(ColorBalanceRProperty, dllWrapper.wrapper_mcafunc3(value)); 
             }
         }
 
@@ -81,11 +79,8 @@ namespace GpuBasedCustomEffect
         {
             set
             {
-                float temp = 0.0f;
                 // G and B use the same native curve as R (mcafunc3).
-                temp = dllWrapper.wrapper_mcafunc3(value);
-
-                SetValue(ColorBalanceGProperty, temp);
+                SetValue(ColorBalanceGProperty, dllWrapper.wrapper_mcafunc3(value));
             }
         }
 
@@ -93,10 +88,7 @@ namespace GpuBasedCustomEffect
         {
             set
             {
-                float temp = 0.0f;
-                temp = dllWrapper.wrapper_mcafunc3(value);
-
-                SetValue(ColorBalanceBProperty, temp);
+                SetValue(ColorBalanceBProperty, dllWrapper.wrapper_mcafunc3(value));
             }
         }
 
@@ -117,9 +109,7 @@ namespace GpuBasedCustomEffect
             get { return (int)(float)GetValue(ContrastProperty); }
             set
             {
-                float temp = 0.0f;
-                temp = dllWrapper.wrapper_mcafunc4(value);
-                SetValue(ContrastProperty, (float)temp); 
+                SetValue(ContrastProperty, dllWrapper.wrapper_mcafunc4(value)); 
             }
         }
 
@@ -146,9 +136,7 @@ namespace GpuBasedCustomEffect
             get { return (int)(float)GetValue(DensityProperty); }
             set
             {
-                float temp = 0.0f;
-                temp = dllWrapper.wrapper_mcafunc5(value);
-                SetValue(DensityProperty, temp); 
+                SetValue(DensityProperty, dllWrapper.wrapper_mcafunc5(value)); 
             }
         }
 

@@ -66,7 +66,7 @@ namespace GpuBasedCustomEffect
             set 
             {
                 // Example: 250 gives 1.0, which the getter returns truncated to int.
-                SetValue( MonoToneProperty, (float)((double)value  * 0.004)); 
+                SetValue( MonoToneProperty, (float)(value  * 0.004)); 
             }
         }
 
@@ -113,7 +113,7 @@ namespace GpuBasedCustomEffect
                 else
                     temp = (float)(1.0 / (1.0 - 0.02 * value));
 
-                SetValue(ContrastProperty, (float)temp); 
+                SetValue(ContrastProperty, temp); 
             }
         }
 
@@ -138,7 +138,7 @@ namespace GpuBasedCustomEffect
                     Gray = 2.2f;
 
 
-                SetValue(BrightnessProperty, (float)Gray); 
+                SetValue(BrightnessProperty, Gray); 
             }
         }
 

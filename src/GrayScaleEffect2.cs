@@ -67,7 +67,7 @@ namespace GpuBasedCustomEffect
             get { return (int)(float)GetValue(MonoToneProperty); }
             set
             {
-                SetValue(MonoToneProperty, (float)((double)value * 0.004));
+                SetValue(MonoToneProperty, (float)(value * 0.004));
             }
         }
 
@@ -80,10 +80,7 @@ namespace GpuBasedCustomEffect
             get { return (int)(float)GetValue(DensityProperty); }
             set
             {
-                float temp = 0.0f;
-                temp = dllWrapper.wrapper_mcafunc5(value);
-
-                SetValue(DensityProperty, temp);
+                SetValue(DensityProperty, dllWrapper.wrapper_mcafunc5(value));
             }
         }
 
@@ -96,10 +93,7 @@ namespace GpuBasedCustomEffect
             get { return (int)(float)GetValue(ContrastProperty); }
             set
             {
-                float temp = 0.0f;
-                temp = dllWrapper.wrapper_mcafunc4(value);
-
-                SetValue(ContrastProperty, (float)temp);
+                SetValue(ContrastProperty, dllWrapper.wrapper_mcafunc4(value));
             }
         }
 

@@ -67,8 +67,6 @@ namespace GpuBasedCustomEffect
         /// </summary>
         public bool SetParam(int x, int y)
         {
-            bool bret = true;
-
             double a = 0.1 * x /255;
             double b = 0.1 * y /255;
 
@@ -186,7 +184,7 @@ namespace GpuBasedCustomEffect
             SetValue(GFlagProperty, (float)(G));
             SetValue(BFlagProperty, (float)(B));
 
-           return bret;
+           return true;
         }
 
 

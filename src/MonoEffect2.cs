@@ -36,7 +36,7 @@ namespace GpuBasedCustomEffect
         /// </summary>
         public Brush Input
         {
-            get { return ((Brush)(GetValue(InputProperty))); }
+            get { return (Brush)GetValue(InputProperty); }
             set { SetValue(InputProperty, value); }
         }
         /// <summary>
@@ -66,7 +66,6 @@ namespace GpuBasedCustomEffect
         /// </summary>
         public bool SetParam(int x, int y)
         {
-            bool sucess = true;
             double[] ret;
             ret = new double[3];
 
@@ -91,7 +90,7 @@ namespace GpuBasedCustomEffect
             SetValue(ColorBalanceRProperty, (float)ret[0]);
             SetValue(ColorBalanceGProperty, (float)ret[1]);
             SetValue(ColorBalanceBProperty, (float)ret[2]);
-            return sucess;
+            return true;
         }
 
         private static PixelShader _pixelShader = new PixelShader() { UriSource = Global.MakePackUri("MonoEffect2.ps") };
