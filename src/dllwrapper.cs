@@ -51,24 +51,24 @@ namespace GpuBasedCustomEffect
             //pvstor.exe   -> pwstor.dll
 
 
-            int FileNameLength;
+            int index;
             if (fullExeFilename != null)
             {
                 // The last "pv" anywhere in the path is swapped, case-insensitively, also at index
                 // 0 when the exe is started by its bare name. Example: "C:\app\pvstor32.exe"
                 // becomes "C:\app\pwstor32.dll".
-                FileNameLength = fullExeFilename.ToLower().LastIndexOf("pv");
-                if (FileNameLength >= 0)
+                index = fullExeFilename.ToLower().LastIndexOf("pv");
+                if (index >= 0)
                 {
-                    fullExeFilename = fullExeFilename.Remove(FileNameLength, 2);
-                    fullExeFilename = fullExeFilename.Insert(FileNameLength, "pw");                    
+                    fullExeFilename = fullExeFilename.Remove(index, 2);
+                    fullExeFilename = fullExeFilename.Insert(index, "pw");                    
                     // The extension rename runs only when "pv" was found. Otherwise the executable
                     // path itself is passed to LoadLibrary unchanged.
-                    FileNameLength = fullExeFilename.ToLower().LastIndexOf("exe");
-                    if (FileNameLength >= 0)
+                    index = fullExeFilename.ToLower().LastIndexOf("exe");
+                    if (index >= 0)
                     {
-                        fullExeFilename = fullExeFilename.Remove(FileNameLength, 3);
-                        fullExeFilename = fullExeFilename.Insert(FileNameLength, "dll");
+                        fullExeFilename = fullExeFilename.Remove(index, 3);
+                        fullExeFilename = fullExeFilename.Insert(index, "dll");
                     }
                 }
             }
